@@ -3,7 +3,7 @@ using Threading = System.Threading.Tasks;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
-using JALDERO.View;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 using JALDERO.Models;
 

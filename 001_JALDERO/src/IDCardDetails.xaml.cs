@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JALDERO.Models;
-using JALDERO.Repository;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
@@ -32,12 +31,12 @@ namespace JALDERO
             // DisplayDetails reads the `conn` and `EmployeeID` set just above, so it must stay
             // after them.
             DisplayDetails();
-            imgSources.Source = ImageSource.FromResource("JALDERO.Resource.idGreen.png", null);
-            imgBack.Source = ImageSource.FromResource("JALDERO.Resource.id_back.png", null);
-            imgHighlight.Source = ImageSource.FromResource("JALDERO.Resource.1.png", null);
-            imgLight.Source = ImageSource.FromResource("JALDERO.Resource.1.png", null);
-            imgHighlight1.Source = ImageSource.FromResource("JALDERO.Resource.1.png", null);
-            imgLight1.Source = ImageSource.FromResource("JALDERO.Resource.1.png", null);
+            imgSources.Source = ImageSource.FromResource("JALDERO.Resource.idGreen.png");
+            imgBack.Source = ImageSource.FromResource("JALDERO.Resource.id_back.png");
+            imgHighlight.Source = ImageSource.FromResource("JALDERO.Resource.1.png");
+            imgLight.Source = ImageSource.FromResource("JALDERO.Resource.1.png");
+            imgHighlight1.Source = ImageSource.FromResource("JALDERO.Resource.1.png");
+            imgLight1.Source = ImageSource.FromResource("JALDERO.Resource.1.png");
         }
         /// <summary>
         /// Fills both carousel pages from the local Registration table. If the table is empty, it

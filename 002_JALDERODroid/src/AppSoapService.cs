@@ -6,10 +6,14 @@ using JALDERO.Models;
 using Xamarin.Forms;
 using Task = System.Threading.Tasks.Task;
 
+[assembly: Dependency(typeof(JALDERO.Droid.AppSoapService))]
+
 
 
 namespace JALDERO.Droid
 {
+    using App = APPWS.App;
+
     /// <summary>
     /// Android implementation of IAppSoapService that wraps the generated ASMX proxy and moves each
     /// blocking SOAP call onto a thread-pool thread, so callers can await it without freezing the
@@ -23,7 +27,7 @@ namespace JALDERO.Droid
         /// </summary>
         App appService;
         public AppSoapService() => appService =
-            new App { Url = "https://finance.example/Services/APP.asmx" };
+            new App { Url = Environment.GetEnvironmentVariable("JALDERO_APPWS_URL") ?? "https://finance.example/Services/APP.asmx" };
 
         public async Task<int> GenerateOTPAPP(int EmployeeCode, string RegMobileNo, string Location, int UserID)
         {
