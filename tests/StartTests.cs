@@ -1,10 +1,11 @@
-using System.Diagnostics;
+using System;
 using JALDERO.Models;
 using Xunit;
 
 namespace JALDERO.Tests
 {
     /// <summary>The start: MainActivity on the device, Spalsh, then the page the stored data calls for.</summary>
+    [Collection("phone")]
     public class StartTests
     {
         [Fact]
@@ -16,51 +17,54 @@ namespace JALDERO.Tests
         }
 
         [Fact]
-        public void With_a_registration_stored_the_splash_is_followed_by_the_menu()
+        public void When_signed_in_the_splash_is_followed_by_the_menu()
         {
-            using var phone = new Phone();
-            using (var db = phone.Database())
-            {
-                db.CreateTable<Registration>();
-                db.Insert(new Registration { EmployeeName = "Asha Menon", EmployeeID = 7 });
-            }
+            using var phone = new Phone().SignedIn();
             phone.Start();
             phone.Sees("==== Menu");
             phone.Sees("Asha Menon");
         }
 
-        [Fact]
-        public void Back_on_the_sign_in_page_asks_first_and_no_stays()
+        [Theory]
+        [InlineData(0, "==== OTPValidate")]
+        [InlineData(-1, "==== MainPage")]
+        public void A_code_sent_today_opens_the_code_page_and_one_sent_before_does_not(int days, string page)
         {
-            using var phone = new Phone().Start();
-            phone.Sees("==== MainPage");
-            phone.Touch("back");
-            phone.Sees("Do you  want to exit?");
-            phone.Touch("no");
-            Assert.DoesNotContain("Do you  want to exit?", phone.Device.Screen);
-            Assert.Contains("==== MainPage", phone.Device.Screen);
+            using var phone = new Phone();
+            var sent = DateTime.Now.AddDays(days);
+            using (var db = phone.Database())
+            {
+                db.CreateTable<SMSSendStatus>();
+                db.Insert(new SMSSendStatus { EmployeeCode = 100234, RegMobileNo = "9876543210", Sent_On = sent, iDay = sent.Day, iMonth = sent.Month, iYear = sent.Year });
+            }
+            phone.Start();
+            phone.Sees(page);
+            if (phone.Device.Page is OTPValidate validate)
+                Assert.Equal((100234, "9876543210"), (validate.EmployeeCode, validate.RegMobileNo));
         }
 
         [Fact]
-        public void Yes_to_the_exit_alert_ends_the_app()
+        public void Back_on_the_splash_asks_first_and_no_stays()
+        {
+            using var phone = new Phone().Start();
+            phone.Sees("==== Spalsh");
+            phone.Touch("back");
+            phone.Sees("Do you really want to exit from this App?");
+            phone.Touch("no");
+            Assert.DoesNotContain("Do you really want", phone.Device.Screen);
+            phone.Sees("==== MainPage");
+        }
+
+        [Fact]
+        public void Back_on_the_sign_in_page_asks_first_and_yes_ends_the_app()
         {
             using var phone = new Phone();
-            using var app = Process.Start(Phone.Program("example", "example"));
-            var screen = new System.Text.StringBuilder();
-            app.OutputDataReceived += (s, e) => { lock (screen) screen.AppendLine(e.Data); };
-            app.BeginOutputReadLine();
-            bool Shows(string text)
-            {
-                for (int i = 0; i < 300; i++, System.Threading.Thread.Sleep(100))
-                    lock (screen) if (screen.ToString().Contains(text)) return true;
-                return false;
-            }
-            Assert.True(Shows("==== MainPage"));
-            app.StandardInput.WriteLine("back");
-            Assert.True(Shows("Do you  want to exit?"));
-            app.StandardInput.WriteLine("yes");
-            Assert.True(app.WaitForExit(10000), "the app did not end");
-            Assert.Equal(0, app.ExitCode);
+            using var app = new Launched(phone);
+            app.Sees("==== MainPage");
+            app.Touch("back");
+            app.Sees("Do you  want to exit?");
+            app.Touch("yes");
+            app.Ends();
         }
     }
 }
