@@ -25,6 +25,7 @@ namespace JALDERO.Tests
             phone.Touch("tap Log In");
             phone.Sees(message);
             Assert.IsType<MainPage>(phone.Device.Page);
+            Assert.DoesNotContain("(disabled)", phone.Device.Screen);
         }
 
         [Fact]

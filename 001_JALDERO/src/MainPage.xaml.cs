@@ -100,6 +100,8 @@ namespace JALDERO
             catch (Exception ex)
             {
                 lblError.Text = (ex.Message).ToString();
+                activityIndicator.IsRunning = false;
+                btnLogin.IsEnabled = true;
                 return;
             }
 
@@ -111,16 +113,21 @@ namespace JALDERO
                     // Call WS for SMS Send
                     iValue1 = await App.SMSSoapService.SendSMS("KAUFST", "<sms-pin>", "OTP to Verify the use of PELDADOR ESS is " + Convert.ToString(iValue), RegMobileNo);
                     activityIndicator.IsRunning = false;
+                    btnLogin.IsEnabled = true;
                 }
                 catch (Exception ex)
                 {
                     lblError.Text = (ex.Message).ToString();
+                    activityIndicator.IsRunning = false;
+                    btnLogin.IsEnabled = true;
                     return;
                 }
             }
             else
             {
                 lblError.Text = ("Invalid Mobile No/Employee Code/Check after 10 minutes").ToString();
+                activityIndicator.IsRunning = false;
+                btnLogin.IsEnabled = true;
                 return;
             }
            
