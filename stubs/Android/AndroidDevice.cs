@@ -94,6 +94,8 @@ namespace Android
         /// <summary>Runs the action on the main thread and waits until it and what it posted have run.</summary>
         public void Run(Action action)
         {
+            if (Ended)
+                return;
             var done = new TaskCompletionSource<bool>();
             Post(() =>
             {
