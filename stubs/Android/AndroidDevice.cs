@@ -106,11 +106,11 @@ namespace Android
             Settle();
         }
 
-        /// <summary>Waits until the main loop has run everything queued so far.</summary>
+        /// <summary>Waits until the main loop has run everything queued so far and drawn the screen.</summary>
         public void Settle()
         {
             var idle = new TaskCompletionSource<bool>();
-            Post(() => idle.SetResult(true));
+            Post(() => { Draw(); idle.SetResult(true); });
             idle.Task.Wait(TimeSpan.FromSeconds(30));
         }
 
