@@ -38,6 +38,10 @@ namespace JALDERO.Tests
                 db.CreateTable<SMSSendStatus>();
                 db.Insert(new SMSSendStatus { EmployeeCode = 100234, RegMobileNo = "9876543210", Sent_On = DateTime.Now, iDay = DateTime.Now.Day, iMonth = DateTime.Now.Month, iYear = DateTime.Now.Year });
                 db.Insert(new Photo { EmployeeID = 1041, Photom = new byte[] { 1 } });
+                db.CreateTable<IncomeTaxTable>();
+                db.Insert(new IncomeTaxTable { TaxPaidIncludingCurrMonth = 336720 });
+                db.CreateTable<PFTable>();
+                db.Insert(new PFTable { EmpCode = "100871" });
             }
             phone.Start();
             phone.Sees("==== Menu");
@@ -51,6 +55,8 @@ namespace JALDERO.Tests
                 Assert.DoesNotContain("Registration", tables);
                 Assert.DoesNotContain("SMSSendStatus", tables);
                 Assert.Equal(0, db.Table<Photo>().Count());
+                Assert.Equal(0, db.Table<IncomeTaxTable>().Count());
+                Assert.Equal(0, db.Table<PFTable>().Count());
             }
             phone.Device.Stop();
 

@@ -190,6 +190,28 @@ namespace JALDERO
                 {
                     await DisplayAlert("photo del Test", ex.Message, "OK");
                 }
+                try
+                {
+                    if (TableIsExists<Models.IncomeTaxTable>(conn))
+                    {
+                        conn.ExecuteScalar<Models.IncomeTaxTable>("DELETE FROM IncomeTaxTable");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("IT del Test", ex.Message, "OK");
+                }
+                try
+                {
+                    if (TableIsExists<Models.PFTable>(conn))
+                    {
+                        conn.ExecuteScalar<Models.PFTable>("DELETE FROM PFTable");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("PF del Test", ex.Message, "OK");
+                }
                 Logoff();
             }
             else
