@@ -22,23 +22,35 @@ namespace JALDERO.Tests
     }
 
     /// <summary>
-    /// stubs/Services on a free loopback port for the whole run, with the app pointed at it;
-    /// the SMS it delivers are kept for the tests to read.
+    /// stubs/Services on a free loopback port for the whole run, with the app pointed at it and
+    /// its one-time codes in a file of this run's own; the SMS it delivers are kept for the tests
+    /// to read.
     /// </summary>
     public sealed class Servers : IDisposable
     {
-        readonly Process server;
+        readonly int port;
+        readonly string codes = Path.Combine(Directory.CreateTempSubdirectory("jaldero").FullName, "codes.json");
         readonly List<string> console = new List<string>();
+        Process server;
 
         public Servers()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
+            Start();
+            Environment.SetEnvironmentVariable("JALDERO_APPWS_URL", "http://127.0.0.1:" + port + "/Services/APP.asmx");
+            Environment.SetEnvironmentVariable("JALDERO_SMSWS_URL", "http://127.0.0.1:" + port + "/Services/SMS.asmx");
+        }
+
+        void Start()
+        {
             var start = Phone.Program("stubs/Services", "Services");
             start.ArgumentList.Add("--urls");
             start.ArgumentList.Add("http://127.0.0.1:" + port);
+            start.ArgumentList.Add("--codes");
+            start.ArgumentList.Add(codes);
             server = Process.Start(start);
             server.OutputDataReceived += (s, e) => { lock (console) console.Add(e.Data); };
             server.BeginOutputReadLine();
@@ -47,8 +59,13 @@ namespace JALDERO.Tests
                 try { using (new TcpClient("127.0.0.1", port)) break; }
                 catch (SocketException) { }
             }
-            Environment.SetEnvironmentVariable("JALDERO_APPWS_URL", "http://127.0.0.1:" + port + "/Services/APP.asmx");
-            Environment.SetEnvironmentVariable("JALDERO_SMSWS_URL", "http://127.0.0.1:" + port + "/Services/SMS.asmx");
+        }
+
+        /// <summary>Stops the servers and starts them again, on the same port and codes file.</summary>
+        public void Restart()
+        {
+            Dispose();
+            Start();
         }
 
         /// <summary>The last one-time code the gateway delivered to the mobile.</summary>

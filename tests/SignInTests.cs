@@ -59,5 +59,21 @@ namespace JALDERO.Tests
                 Assert.Equal((1187, "100871"), (registration.EmployeeID, registration.EmployeeCode));
             }
         }
+
+        [Fact]
+        public void A_code_sent_before_the_server_restarted_still_signs_the_employee_in()
+        {
+            using var phone = new Phone().Start();
+            phone.Sees("==== MainPage");
+            phone.Touch("type txtEmployeeCode 100234");
+            phone.Touch("type txtPhoneNo 9876543210");
+            phone.Touch("tap Log In");
+            phone.Sees("==== OTPValidate");
+            servers.Restart();
+            phone.Touch("type txtOTP " + servers.LastCode("9876543210"));
+            phone.Touch("tap Validate");
+            phone.Sees("==== Menu");
+            phone.Sees("Asha Menon");
+        }
     }
 }

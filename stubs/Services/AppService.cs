@@ -1,10 +1,12 @@
 // Stand-in for the employee web service APP.asmx: each operation is a lookup over data.json, and
-// the one-time codes are kept in memory while the server runs.
+// the one-time codes it made are kept in a file, so that they outlast the server's restarts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text.Json;
 
 namespace Services
 {
@@ -37,9 +39,22 @@ namespace Services
         record Code(int Otp, DateTime Made, bool Used);
 
         readonly Data data;
-        readonly Dictionary<int, Code> codes = new Dictionary<int, Code>();
+        readonly string codesFile;
+        // The last code made for each employee, by ID, as kept in codesFile.
+        readonly Dictionary<int, Code> codes;
 
-        public AppService(Data data) => this.data = data;
+        public AppService(Data data, string codesFile)
+        {
+            this.data = data;
+            this.codesFile = codesFile;
+            codes = File.Exists(codesFile) ? JsonSerializer.Deserialize<Dictionary<int, Code>>(File.ReadAllText(codesFile)) : new Dictionary<int, Code>();
+        }
+
+        void Keep(int id, Code code)
+        {
+            codes[id] = code;
+            File.WriteAllText(codesFile, JsonSerializer.Serialize(codes));
+        }
 
         Employee ById(int id) => data.Employees.FirstOrDefault(e => e.Details.ID == id);
 
@@ -67,7 +82,7 @@ namespace Services
                 if (codes.TryGetValue(employee.Details.ID, out var last) && DateTime.UtcNow - last.Made < TimeSpan.FromMinutes(10))
                     return 0;
                 var otp = RandomNumberGenerator.GetInt32(100000, 1000000);
-                codes[employee.Details.ID] = new Code(otp, DateTime.UtcNow, false);
+                Keep(employee.Details.ID, new Code(otp, DateTime.UtcNow, false));
                 return otp;
             }
         }
@@ -81,7 +96,7 @@ namespace Services
             {
                 if (!codes.TryGetValue(employee.Details.ID, out var code) || code.Used || code.Otp != OTP)
                     return new EmployeeBasicDetails[0];
-                codes[employee.Details.ID] = code with { Used = true };
+                Keep(employee.Details.ID, code with { Used = true });
             }
             return Profile(employee);
         }

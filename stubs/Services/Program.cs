@@ -1,6 +1,7 @@
 // Stand-in for the app's two outside servers: the employee web service (APP.asmx) and the SMS
 // gateway, as SOAP 1.1 services over the data in data.json. Start it with
-// `dotnet run --project stubs/Services -- --urls http://127.0.0.1:PORT`.
+// `dotnet run --project stubs/Services -- --urls http://127.0.0.1:PORT [--codes FILE]`; the
+// one-time codes are kept in FILE, by default codes.json beside data.json.
 using System.IO;
 using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
@@ -13,8 +14,7 @@ var builder = WebApplication.CreateBuilder(args);
 builder.Logging.SetMinimumLevel(LogLevel.Warning);
 var data = JsonSerializer.Deserialize<Data>(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data.json")));
 builder.Services.AddSoapCore();
-builder.Services.AddSingleton(data);
-builder.Services.AddSingleton<IAppSoap, AppService>();
+builder.Services.AddSingleton<IAppSoap>(new AppService(data, builder.Configuration["codes"] ?? Path.Combine(System.AppContext.BaseDirectory, "codes.json")));
 builder.Services.AddSingleton<ISMSSoap, SmsGateway>();
 
 var app = builder.Build();
