@@ -87,6 +87,26 @@ namespace JALDERO.Tests
             phone.Sees("Balance Tax to Be Paid  24320");
         }
 
+        [Theory]
+        [InlineData("Personal", "lstEmployeeMaster", "Name  Asha Menon", "Registration")]
+        [InlineData("GPF/WPF", "lstPFMaster", "Closing Balance  496090", "PFTable")]
+        [InlineData("Income Tax", "lstITMaster", "Balance Tax to Be Paid  24320", "IncomeTaxTable")]
+        public void A_pull_down_that_brings_no_record_keeps_the_cached_one(string tile, string list, string shown, string table)
+        {
+            using var phone = new Phone().Open(tile);
+            phone.Sees(shown);
+            using (var db = phone.Database())
+                db.Execute("UPDATE Registration SET EmployeeID = ?", 9999);
+            phone.Touch("back");
+            phone.Touch("tap " + tile);
+            phone.Sees(shown);
+            phone.Touch("pull " + list);
+            System.Threading.Thread.Sleep(2000);
+            using (var db = phone.Database())
+                Assert.Equal(1, db.ExecuteScalar<int>("SELECT Count(*) FROM " + table));
+            phone.Sees(shown);
+        }
+
         [Fact]
         public void Identity_card_shows_the_profile_on_both_pages_the_QR_code_and_the_photo()
         {

@@ -121,14 +121,18 @@ namespace JALDERO
             try
             {
                 var regdetails = await App.AppSoapService.GetEmployeeDetailsForAPP(Convert.ToInt32(EmployeeID));
+                // No record back: the cached profile and the page stay as they are.
+                if (regdetails.Count == 0)
+                {
+                    return;
+                }
                 if (this.TableIsExists<Registration>(conn) == false)
                 {
                     conn.CreateTable<Registration>();
                 }
                 else
                 {
-                    // The table is emptied before the new row goes in; if the service returns no
-                    // rows, the cache stays empty and the page shows nothing.
+                    // The table is emptied before the new row goes in.
                     conn.ExecuteScalar<Registration>("DELETE FROM Registration");
 
                 }
@@ -174,8 +178,7 @@ namespace JALDERO
                     }
 
                 }
-                // Redisplays from the database, which fetches the photo again; with an empty table
-                // DisplayDetails calls this method once more, repeating the fetch.
+                // Redisplays from the database, which fetches the photo again.
                 DisplayDetails();
             }
             catch (Exception ex)

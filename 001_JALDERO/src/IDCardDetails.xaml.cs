@@ -126,14 +126,18 @@ namespace JALDERO
         }
         /// <summary>
         /// Replaces the cached Registration with the first record from the service. If the service
-        /// returns no records, the table is left empty after the delete. Errors are swallowed, and
-        /// the page is redrawn only on success.
+        /// returns no records, the cached row is kept. Errors are swallowed, and the page is redrawn
+        /// only on success.
         /// </summary>
         protected async void SaveEmployeeDetails()
         {
             try
             {
                 List<IEmployeeBasicDetails> resultEmployee = await App.AppSoapService.GetEmployeeDetailsForAPP(EmployeeID);
+                if (resultEmployee.Count == 0)
+                {
+                    return;
+                }
                 if (TableIsExists<Registration>(conn))
                 {
                     var query = conn.ExecuteScalar<Models.Registration>("DELETE FROM Registration");

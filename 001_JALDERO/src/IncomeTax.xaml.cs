@@ -34,10 +34,14 @@ namespace JALDERO
             try
             {
                 List<IIncomeTax> GetITDetails = await App.AppSoapService.GtEmployeeITAnticipDetailsForApp(EmployeeID);
+                // No statement back: the cached one stays, and no further fetch is started.
+                if (GetITDetails.Count == 0)
+                {
+                    return;
+                }
                 if (TableIsExists<IncomeTaxTable>(conn))
                 {
-                    // Clears the old cached rows before the new ones are stored, so a fetch that
-                    // returns nothing leaves the cache empty.
+                    // Clears the old cached rows before the new ones are stored.
                     conn.ExecuteScalar<IncomeTaxTable>("DELETE FROM IncomeTaxTable");
                 }
                 else
@@ -77,8 +81,7 @@ namespace JALDERO
                         throw ex;
                     }
                 }
-                // Reloads from the database. If nothing was inserted, this calls SaveITDetails
-                // again, so an empty response keeps refetching.
+                // Reloads from the database.
                 ViewITDetails();
             }
             catch (Exception ex)

@@ -79,6 +79,11 @@ namespace JALDERO
             try
             {
                 List<IPFDetails> PFDetails = await App.AppSoapService.GetPFCreditCardForApp(EmployeeID);
+                // No statement back: the cached one stays, and no further download is started.
+                if (PFDetails.Count == 0)
+                {
+                    return;
+                }
                 bool existTable = TableIsExists<PFTable>(conn);
                 if (existTable)
                 {
@@ -90,8 +95,6 @@ namespace JALDERO
                     conn.CreateTable<PFTable>();
                 }
                 PFTable PFTbl = new PFTable();
-                // When the service returns no records the table stays empty, and the following
-                // view call downloads again, repeating while the service keeps returning nothing.
                 if (PFDetails.Count > 0)
                 {
                     PFTbl.Designation = PFDetails[0].Designation;
