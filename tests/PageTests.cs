@@ -11,6 +11,10 @@ namespace JALDERO.Tests
     [Collection("phone")]
     public class PageTests
     {
+        readonly Servers servers;
+
+        public PageTests(Servers servers) => this.servers = servers;
+
         [Fact]
         public void Personal_shows_the_cached_profile_and_a_pull_down_fetches_it_and_the_photo()
         {
@@ -49,6 +53,18 @@ namespace JALDERO.Tests
             phone.Device.Run(() => page.FindByName<ListView>("lstDetails").ItemsSource = null);
             phone.Touch("row lstSalMaster 0");
             phone.Sees("lstDetails row 0: Basic Pay  56100");
+
+            servers.Dispose();
+            try
+            {
+                phone.Touch("row lstSalMaster 0");
+                phone.Sees("Error to View the salary details ..");
+                Assert.IsType<SalaryDetails>(phone.Device.Page);
+            }
+            finally
+            {
+                servers.Restart();
+            }
 
             phone.Touch("pick pickerYear 2018");
             phone.Touch("pick pickerMonth January");

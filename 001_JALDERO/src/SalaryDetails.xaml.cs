@@ -136,6 +136,9 @@ namespace JALDERO
             // month are set.
             if (MonthIndex > 0 && YearIndex > 0)
             {
+                // What was shown belongs to the month picked before.
+                lstSalMaster.ItemsSource = null;
+                lstDetails.IsVisible = false;
                 //Disble future Month
                 if (YearIndex * 100 + MonthIndex > (System.DateTime.Now.Year * 100 + System.DateTime.Now.Month))
                 {
@@ -173,16 +176,23 @@ namespace JALDERO
 
         protected async void ViewSalaryMoreDetails(int LedgerID, int FinancialYearID)
         {
-            var attresult = await App.AppSoapService.GetEmployeeSalaryDetails(FinancialYearID, LedgerID);
+            try
+            {
+                var attresult = await App.AppSoapService.GetEmployeeSalaryDetails(FinancialYearID, LedgerID);
 
-            if (attresult.Count > 0)
-            {
-                lstDetails.ItemsSource = attresult;
-                lstDetails.IsVisible = true;
+                if (attresult.Count > 0)
+                {
+                    lstDetails.ItemsSource = attresult;
+                    lstDetails.IsVisible = true;
+                }
+                else
+                {
+                    lblError.Text = "Error to View the salary details";
+                }
             }
-            else
+            catch (Exception)
             {
-                lblError.Text = "Error to View the salary details";
+                lblError.Text = "Error to View the salary details ..";
             }
         }
         
