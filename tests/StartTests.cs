@@ -8,10 +8,16 @@ namespace JALDERO.Tests
     [Collection("phone")]
     public class StartTests
     {
-        [Fact]
-        public void With_no_data_the_splash_is_followed_by_the_sign_in_page()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void With_no_profile_the_splash_is_followed_by_the_sign_in_page(bool emptyProfileTable)
         {
-            using var phone = new Phone().Start();
+            using var phone = new Phone();
+            if (emptyProfileTable)
+                using (var db = phone.Database())
+                    db.CreateTable<Registration>();
+            phone.Start();
             phone.Sees("==== Spalsh");
             phone.Sees("==== MainPage");
         }

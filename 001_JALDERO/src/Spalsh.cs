@@ -42,12 +42,9 @@ namespace JALDERO
 
 			conn = DependencyService.Get<IDataBaseConnection>().DbConnection();
 
-			if (TableIsExists<Registration>(conn))
+			if (TableIsExists<Registration>(conn) && ValueExists(conn) > 0)
 			{
-				if (ValueExists(conn) > 0)
-				{
-					await Navigation.PushAsync(new Menu());
-				}
+				await Navigation.PushAsync(new Menu());
 			}
 			else if (TableIsExists<SMSSendStatus>(conn))
 			{
