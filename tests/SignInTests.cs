@@ -14,6 +14,7 @@ namespace JALDERO.Tests
 
         [Theory]
         [InlineData("12345", "9876543210", " Enter Valid 6 digit Employee Code as in UFAST ")]
+        [InlineData("10023A", "9876543210", " Enter Valid 6 digit Employee Code as in UFAST ")]
         [InlineData("100234", "987654321", " Enter Valid 10 digit Mobile Number as in UFAST ")]
         [InlineData("100234", "9447012345", "Invalid Mobile No/Employee Code/Check after 10 minutes")]
         public void A_code_or_mobile_that_is_not_an_employee_s_is_refused(string code, string mobile, string message)

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using Xamarin.Forms;
 using JALDERO.Models;
 using System.Xml.Serialization;
@@ -71,7 +72,7 @@ namespace JALDERO
         {
             int iReturnValue = 0;
 
-            if ((txtEmployeeCode.Text ?? "").Length != 6)
+            if ((txtEmployeeCode.Text ?? "").Length != 6 || !int.TryParse(txtEmployeeCode.Text, NumberStyles.None, CultureInfo.InvariantCulture, out _))
             {
                 iReturnValue = 1;
             }
@@ -139,7 +140,7 @@ namespace JALDERO
                     conn.ExecuteScalar<SMSSendStatus>("DELETE FROM SMSSendStatus");
                     conn.DropTable<SMSSendStatus>();
                 }
-                else
+                // Made anew either way, so the table keeps this send.
                 {
                     try
                     {
