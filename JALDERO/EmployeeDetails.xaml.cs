@@ -22,7 +22,7 @@ namespace JALDERO
             NavigationPage.SetBackButtonTitle(this, "Back");
             this.conn = DependencyService.Get<IDataBaseConnection>().DbConnection();
             List<Registration> regd = conn.Table<Registration>().Select(x => x).ToList();
-            this.EmployeeID = Convert.ToInt32(regd[0].EmployeeID);
+            this.EmployeeID = regd[0].EmployeeID;
             /* Gets all the details of employee from Registration table in Database */
             DisplayDetails();
 
@@ -93,7 +93,7 @@ namespace JALDERO
             {
                 // Runs on every DisplayDetails call, so each display or refresh fetches the photo
                 // again and rewrites the Photo table.
-                var userPhoto = await App.AppSoapService.EmployeePhoto("1", Convert.ToInt32(EmployeeID));
+                var userPhoto = await App.AppSoapService.EmployeePhoto("1", EmployeeID);
                 if (!TableIsExists<Models.Photo>(conn))
                 {
                     conn.CreateTable<Models.Photo>();
@@ -105,11 +105,10 @@ namespace JALDERO
                     conn.ExecuteScalar<Models.Photo>("DELETE FROM Photo");
                 }
 
-                var obj = (IEmployeeImageApp)userPhoto;
 
                 Models.Photo photo = new Models.Photo();
                 photo.EmployeeID = EmployeeID;
-                photo.Photom = obj.Photo;
+                photo.Photom = userPhoto.Photo;
                 conn.Insert(photo);
             }
             catch (Exception ex)
@@ -120,7 +119,7 @@ namespace JALDERO
         {
             try
             {
-                var regdetails = await App.AppSoapService.GetEmployeeDetailsForAPP(Convert.ToInt32(EmployeeID));
+                var regdetails = await App.AppSoapService.GetEmployeeDetailsForAPP(EmployeeID);
                 // No record back: the cached profile and the page stay as they are.
                 if (regdetails.Count == 0)
                 {

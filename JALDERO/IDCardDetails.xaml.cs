@@ -22,11 +22,10 @@ namespace JALDERO
             NavigationPage.SetBackButtonTitle(this, "Back");
             conn = DependencyService.Get<IDataBaseConnection>().DbConnection();
 
-            List<Registration> registrations = new List<Registration>();
             // The page needs at least one stored Registration row: with an empty table, indexing
             // [0] throws before DisplayDetails can fetch from the service.
-            registrations = conn.Table<Registration>().Select(x => x).ToList<Registration>();
-            EmployeeID = Convert.ToInt32(registrations[0].EmployeeID);
+            List<Registration> registrations = conn.Table<Registration>().Select(x => x).ToList<Registration>();
+            EmployeeID = registrations[0].EmployeeID;
 
             // DisplayDetails reads the `conn` and `EmployeeID` set just above, so it must stay
             // after them.
@@ -46,8 +45,7 @@ namespace JALDERO
         {
             try
             {
-                List<Registration> registrations = new List<Registration>();
-                registrations = conn.Table<Registration>().Select(x => x).ToList<Registration>();
+                List<Registration> registrations = conn.Table<Registration>().Select(x => x).ToList<Registration>();
                 if (registrations.Count > 0)
                 {
                     lblDetails.Text = "ID Card Details";
@@ -65,8 +63,7 @@ namespace JALDERO
                 // still sees the row from the previous save. A new photo only appears on a later
                 // pass.
                 SavePhoto();
-                List<Models.Photo> photom = new List<Models.Photo>();
-                photom = conn.Table<Models.Photo>().Select(x => x).ToList<Models.Photo>();
+                List<Models.Photo> photom = conn.Table<Models.Photo>().Select(x => x).ToList<Models.Photo>();
                 if (photom.Count > 0)
                 {
                     // The delete-then-insert in SavePhoto keeps at most one Photo row, so [0] is
@@ -101,12 +98,12 @@ namespace JALDERO
         {
             try
             {
-                IEmployeeImageApp resultEmployee = await App.AppSoapService.EmployeePhoto("1", Convert.ToInt32(EmployeeID));
+                IEmployeeImageApp resultEmployee = await App.AppSoapService.EmployeePhoto("1", EmployeeID);
                 // The delete runs only after the service call has returned, so a failed fetch
                 // leaves the cached photo in place.
                 if (TableIsExists<Models.Photo>(conn))
                 {
-                    var query = conn.ExecuteScalar<Models.Photo>("DELETE FROM Photo");
+                    conn.ExecuteScalar<Models.Photo>("DELETE FROM Photo");
 
                 }
                 else
@@ -114,9 +111,8 @@ namespace JALDERO
                     conn.CreateTable<Models.Photo>();
                 }
                 JALDERO.Models.Photo photo = new JALDERO.Models.Photo();
-                IEmployeeImageApp obj = resultEmployee;
                 photo.EmployeeID = EmployeeID;
-                photo.Photom = obj.Photo;
+                photo.Photom = resultEmployee.Photo;
                 conn.Insert(photo);
             }
             catch (Exception ex)
@@ -140,7 +136,7 @@ namespace JALDERO
                 }
                 if (TableIsExists<Registration>(conn))
                 {
-                    var query = conn.ExecuteScalar<Models.Registration>("DELETE FROM Registration");
+                    conn.ExecuteScalar<Models.Registration>("DELETE FROM Registration");
 
                 }
                 else
@@ -203,11 +199,11 @@ namespace JALDERO
         {
             if (TableIsExists<Registration>(conn))
             {
-                var query = conn.ExecuteScalar<Models.Registration>("DELETE FROM Registration");
+                conn.ExecuteScalar<Models.Registration>("DELETE FROM Registration");
             }
             if (TableIsExists<Models.Photo>(conn))
             {
-                var query = conn.ExecuteScalar<Models.Photo>("DELETE FROM Photo");
+                conn.ExecuteScalar<Models.Photo>("DELETE FROM Photo");
             }
             Logoff();
         }

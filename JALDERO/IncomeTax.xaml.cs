@@ -23,7 +23,7 @@ namespace JALDERO
             List<Registration> GetReg = conn.Table<Registration>().Select(x => x).ToList();
             // Takes the first Registration row as the signed-in employee; an empty table throws
             // here and the page is never built.
-            EmployeeID = Convert.ToInt32(GetReg[0].EmployeeID);
+            EmployeeID = GetReg[0].EmployeeID;
             // Runs synchronously: when the cache already holds a row the page is filled before it
             // appears; otherwise a web fetch is started and the page fills later.
             ViewITDetails();
@@ -142,10 +142,7 @@ namespace JALDERO
         public bool TableIsExists<T>(SQLite.SQLiteConnection conn)
         {
             const string cmdText = "SELECT name FROM sqlite_master WHERE type='table' AND name=?";
-            SQLite.SQLiteCommand cmd = conn.CreateCommand(cmdText, typeof(T).Name);
-            System.String tableExists = cmd.ExecuteScalar<string>();
-
-            return tableExists != null;
+            return conn.CreateCommand(cmdText, typeof(T).Name).ExecuteScalar<string>() != null;
         }
     }
 

@@ -64,7 +64,7 @@ namespace JALDERO
             }
             catch (Exception ex)
             {
-                lblError.Text = (ex.Message).ToString();
+                lblError.Text = ex.Message;
             }
         }
 
@@ -89,7 +89,7 @@ namespace JALDERO
 
             lblError.Text = "";
             int EmployeeCode = Convert.ToInt32(txtEmployeeCode.Text);
-            string RegMobileNo = (txtPhoneNo.Text);
+            string RegMobileNo = txtPhoneNo.Text;
             int iType = 1;
             string location = "Palakkad";
           
@@ -100,25 +100,25 @@ namespace JALDERO
             }
             catch (Exception ex)
             {
-                lblError.Text = (ex.Message).ToString();
+                lblError.Text = ex.Message;
                 activityIndicator.IsRunning = false;
                 btnLogin.IsEnabled = true;
                 return;
             }
 
             int iValue1 = 0;
-            if (Convert.ToInt32(iValue)> 0 )
+            if (iValue > 0)
             {
                 try
                 {
                     // Call WS for SMS Send
-                    iValue1 = await App.SMSSoapService.SendSMS("KAUFST", "<sms-pin>", "OTP to Verify the use of PELDADOR ESS is " + Convert.ToString(iValue), RegMobileNo);
+                    iValue1 = await App.SMSSoapService.SendSMS("KAUFST", "<sms-pin>", "OTP to Verify the use of PELDADOR ESS is " + iValue, RegMobileNo);
                     activityIndicator.IsRunning = false;
                     btnLogin.IsEnabled = true;
                 }
                 catch (Exception ex)
                 {
-                    lblError.Text = (ex.Message).ToString();
+                    lblError.Text = ex.Message;
                     activityIndicator.IsRunning = false;
                     btnLogin.IsEnabled = true;
                     return;
@@ -126,13 +126,13 @@ namespace JALDERO
             }
             else
             {
-                lblError.Text = ("Invalid Mobile No/Employee Code/Check after 10 minutes").ToString();
+                lblError.Text = "Invalid Mobile No/Employee Code/Check after 10 minutes";
                 activityIndicator.IsRunning = false;
                 btnLogin.IsEnabled = true;
                 return;
             }
            
-            if (Convert.ToInt32(iValue1) > 1)
+            if (iValue1 > 1)
             {
 
                 if (TableIsExists<SMSSendStatus>(conn))

@@ -47,29 +47,7 @@ namespace JALDERO
                     lblSalute.Text = "Good Evening" + " ";
                 }
 
-                lblEmpName.Text = Convert.ToString(items[0].EmployeeName);
-
-                var Designation = Convert.ToString(items[0].Designation);
-                var Discipline = Convert.ToString(items[0].Discipline);
-                var BloodGroup = items[0].BloodGroup;
-                var Department = items[0].Department;
-                var DOR = items[0].DOR;
-                var EmployeeCode = items[0].EmployeeCode;
-                var MailID = items[0].MailID;
-                var PAddress = items[0].PAddress;
-                var PayScale = items[0].PayScale;
-                var PDistrict = items[0].PDistrict;
-                var Phone = items[0].Phone;
-                var PPincode = items[0].PPincode;
-                var PPostOffice = items[0].PPostOffice;
-                var Station = items[0].Station;
-                var WorkingDesignation = items[0].WorkingDesignation;
-                var WorkingStationShort = items[0].WorkingStationShort;
-                var DOB = items[0].DOB;
-                var DOJ = items[0].DOJ;
-                var FuturePELDADORDays = items[0].FuturePELDADORDays;
-                var PastKAUDAYS = items[0].PastKAUDAYS;
-                var CurrentBasicPay = items[0].CurrentBasicPay;
+                lblEmpName.Text = items[0].EmployeeName;
                 #endregion
             }
             catch (Exception ex)
@@ -82,11 +60,9 @@ namespace JALDERO
         {
              // Only the first notification's Matter is read, and only when the list is non-empty.
              List<INotification> retVal = await App.AppSoapService.GetAppNotificationForEmployee(EmployeeID);
-             var htmlSource = new HtmlWebViewSource();
-             var item = retVal;
              if (retVal.Count > 0)
              {
-                 Convert.ToString(item[0].Matter);
+                 Convert.ToString(retVal[0].Matter);
              }
         }
 

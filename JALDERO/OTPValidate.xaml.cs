@@ -51,7 +51,7 @@ namespace JALDERO
             }
             catch (Exception ex)
             {
-                lblError.Text = (ex.Message).ToString();
+                lblError.Text = ex.Message;
             }
             finally
             {

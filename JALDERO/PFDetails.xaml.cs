@@ -24,7 +24,7 @@ namespace JALDERO
             // Assumes at least one Registration row exists; with none, indexing element zero
             // throws before the page shows anything.
             List<Registration> registrations = this.conn.Table<Registration>().Select(x => x).ToList();
-            this.EmployeeID = Convert.ToInt32(registrations[0].EmployeeID);
+            this.EmployeeID = registrations[0].EmployeeID;
             ViewPFDetails();
         }
         /// <summary>
@@ -84,8 +84,7 @@ namespace JALDERO
                 {
                     return;
                 }
-                bool existTable = TableIsExists<PFTable>(conn);
-                if (existTable)
+                if (TableIsExists<PFTable>(conn))
                 {
                     // Clears the cache before inserting, so the table holds at most one statement.
                     conn.ExecuteScalar<PFTable>("DELETE FROM PFTable");

@@ -72,7 +72,7 @@ namespace JALDERO
                     lblDetails.Text = "Salary";
 
                     // Only the first stored registration row identifies the employee.
-                    employeeid = Convert.ToInt32(empCheck[0].EmployeeID);
+                    employeeid = empCheck[0].EmployeeID;
 
                     var SalaryYear = SalStartYear;
 
