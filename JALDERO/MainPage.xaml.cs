@@ -93,10 +93,10 @@ namespace JALDERO
             int iType = 1;
             string location = "Palakkad";
           
-           int iValue = 0;
+           int otp = 0;
             try
             {
-                iValue = await App.AppSoapService.GenerateOTPAPP(EmployeeCode, RegMobileNo, location ,iType);
+                otp = await App.AppSoapService.GenerateOTPAPP(EmployeeCode, RegMobileNo, location ,iType);
             }
             catch (Exception ex)
             {
@@ -106,13 +106,13 @@ namespace JALDERO
                 return;
             }
 
-            int iValue1 = 0;
-            if (iValue > 0)
+            int smsStatus = 0;
+            if (otp > 0)
             {
                 try
                 {
                     // Call WS for SMS Send
-                    iValue1 = await App.SMSSoapService.SendSMS("KAUFST", "<sms-pin>", "OTP to Verify the use of PELDADOR ESS is " + iValue, RegMobileNo);
+                    smsStatus = await App.SMSSoapService.SendSMS("KAUFST", "<sms-pin>", "OTP to Verify the use of PELDADOR ESS is " + otp, RegMobileNo);
                     activityIndicator.IsRunning = false;
                     btnLogin.IsEnabled = true;
                 }
@@ -132,7 +132,7 @@ namespace JALDERO
                 return;
             }
            
-            if (iValue1 > 1)
+            if (smsStatus > 1)
             {
 
                 if (TableIsExists<SMSSendStatus>(conn))

@@ -147,16 +147,16 @@ namespace JALDERO
                 try
                 {
 
-                    var attresult = await App.AppSoapService.GetEmployeeSalaryMasters(employeeid, YearIndex, MonthIndex);
+                    var salaryMasters = await App.AppSoapService.GetEmployeeSalaryMasters(employeeid, YearIndex, MonthIndex);
 
-                    if (attresult.Count > 0)
+                    if (salaryMasters.Count > 0)
                     {
-                        lstSalMaster.ItemsSource = attresult;
+                        lstSalMaster.ItemsSource = salaryMasters;
 
                         // Loads the breakdown of the first summary entry without waiting for a
                         // tap.
-                        LedgerID = attresult[0].LedgerID;
-                        FinancialYearID = attresult[0].FinancialYearID;
+                        LedgerID = salaryMasters[0].LedgerID;
+                        FinancialYearID = salaryMasters[0].FinancialYearID;
 
                         ViewSalaryMoreDetails(LedgerID, FinancialYearID);
                     }
@@ -178,11 +178,11 @@ namespace JALDERO
         {
             try
             {
-                var attresult = await App.AppSoapService.GetEmployeeSalaryDetails(FinancialYearID, LedgerID);
+                var salaryDetails = await App.AppSoapService.GetEmployeeSalaryDetails(FinancialYearID, LedgerID);
 
-                if (attresult.Count > 0)
+                if (salaryDetails.Count > 0)
                 {
-                    lstDetails.ItemsSource = attresult;
+                    lstDetails.ItemsSource = salaryDetails;
                     lstDetails.IsVisible = true;
                 }
                 else
